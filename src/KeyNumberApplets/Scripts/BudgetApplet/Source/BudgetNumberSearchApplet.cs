@@ -16,7 +16,7 @@ namespace Welririx.Resources
 		{
 			get {return base.PagePath + "/BudgetNumberSearchControl.ascx";}
 		}
-		private string m_strMoniker = "Welririx.Core.BudgetNumber";
+		private string m_strMoniker = "Welririx.Resources.BudgetNumber";
 		private string m_strQualNamePrefix = "BudgetNumber";
 
 		#region Construct

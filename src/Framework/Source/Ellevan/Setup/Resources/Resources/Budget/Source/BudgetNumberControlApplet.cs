@@ -23,7 +23,7 @@ namespace Welririx.Resources
     public class BudgetNumberControlApplet : ContainedVisualApplet
     {
         #region properties
-        private string m_strMoniker = "Welririx.Core.BudgetNumber";
+        private string m_strMoniker = "Welririx.Resources.BudgetNumber";
         private string m_strQualNamePrefix = "BudgetNumber";
         private string m_BudgetNumberControlId = "SearchEdit_ebBudgetNumber";
         protected string BudgetNumberControlId
@@ -223,7 +223,7 @@ namespace Welririx.Resources
             m_strMoniker = ucc.Moniker;
             m_strQualNamePrefix = ucc.Bind;
 
-            retVal = base.InitViewEx(key, ucc);
+            retVal += base.InitViewEx(key, ucc);
 
             return retVal;
         }
