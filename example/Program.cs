@@ -46,7 +46,7 @@ namespace Welririx.Resources.Example
         /// </summary>
         public static Host Start()
         {
-            string webRoot = Path.GetDirectoryName(typeof(Host).Assembly.Location);
+            string webRoot = Path.GetDirectoryName(new Uri(typeof(Host).Assembly.CodeBase).LocalPath);
             return (Host)ApplicationHost.CreateApplicationHost(typeof(Host), "/", webRoot);
         }
 
@@ -54,6 +54,11 @@ namespace Welririx.Resources.Example
         /// Runs one command (a job) with its options on a new page and answers what it printed.
         /// </summary>
         public string Run(string[] args)
+        {
+            return new Host().Play(args);
+        }
+
+        private string Play(string[] args)
         {
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest("", "", new StringWriter()));
             m_Page.EnableEventValidation = false;
