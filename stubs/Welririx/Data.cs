@@ -93,7 +93,7 @@ namespace Welririx.Core.Data
     {
         private static DataSet s_Data;
 
-        public static DataSet Data
+        private static DataSet Data
         {
             get
             {
