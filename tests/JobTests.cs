@@ -104,6 +104,7 @@ namespace Welririx.Resources.Tests
             Assert.Contains("SearchEdit_EditBox5: text= left=610 top=10 width=165 maxlength=10 label=- bind=BudgetNumber.Segment5.Code", output);
             Assert.Contains(Lines("found: 10-110000-510000-P1-A1 key 2", "found: 10-120000-510000-P2-A1 key 4"), output);
             Assert.DoesNotContain("key 3", output);
+            Assert.Contains(Lines("search: Success 0 ", "found: 10-110000-520000-P1-A2 key 3"), Run("search", "--bind", "Budget", "--segments", ",,52%"));
             Assert.Contains(Lines("search: Success 0 ", "found: 20-110000-510000-P3-A1 key 5"), Run("search", "--in", "--segments", "2%,11%"));
         }
     }

@@ -509,7 +509,8 @@ namespace Welririx.UI.Web
         }
 
         /// <summary>
-        /// The selected columns of the rows that meet where.
+        /// The selected columns of the rows that meet where, from the table of the component registered under the
+        /// first part of the selected names.
         /// </summary>
         protected Result GetSearchResults(out DataSetPager data, DBOperativeCollection select, DBOperativeCollection where)
         {
@@ -518,7 +519,7 @@ namespace Welririx.UI.Web
             {
                 table.Columns.Add(op.Column);
             }
-            foreach (DataRow row in Database.Select(select[0].Table, where))
+            foreach (DataRow row in Database.Select(CompList.GetByID(select[0].Table).GetType().Name, where))
             {
                 table.Rows.Add(select.Select(op => row[op.Column]).ToArray());
             }

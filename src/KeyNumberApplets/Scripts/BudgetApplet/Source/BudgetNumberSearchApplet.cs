@@ -165,7 +165,7 @@ namespace Welririx.Resources
 		{
 			Result oResult = Result.Success;
 			
-			IBudgetNumber oSearch = (IBudgetNumber)CompList.GetByID("BudgetNumber");			
+			IBudgetNumber oSearch = (IBudgetNumber)FindBudgetProperty(CompList.GetByID(MakeID()));			
 
 			string strM = m_strMoniker.Substring(m_strMoniker.IndexOf(".") + 1);
 			string strAlias = strM.Substring(0,strM.LastIndexOf(".") );
