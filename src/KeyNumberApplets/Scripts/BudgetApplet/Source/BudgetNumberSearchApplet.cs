@@ -52,7 +52,7 @@ namespace Welririx.Resources
 			return base.InitViewEx(key, ucc);
 		}
 
-		public override Result InitViewEx(object oKey, string strTest)
+		public override Result InitViewEx(object oKey, string strContainerID)
 		{
 			Result oResult = Result.Success;
 
@@ -61,7 +61,7 @@ namespace Welririx.Resources
 				CompList.Add(m_strMoniker, MakeID());
 			}
 
-			oResult = base.InitViewEx(oKey, strTest);
+			oResult = base.InitViewEx(oKey, strContainerID);
 
 			return oResult;
 		}
@@ -78,7 +78,7 @@ namespace Welririx.Resources
 				int intX = 10;
 				int intY = 10;
 				string strName;
-				string strSeperator = "";
+				string strSeparator = "";
 				EditBox ebCur;
 				foreach (IBudgetSegmentDef oSegment in segments)
 				{
@@ -90,17 +90,17 @@ namespace Welririx.Resources
 						{
 							ebCur.Enabled = true;
 							ebCur.Visible = true;
-							ebCur.LabelText = strSeperator;
-							ebCur.LabelOffset = strSeperator.Length * 10;				
-							intBufLen += strSeperator.Length;
+							ebCur.LabelText = strSeparator;
+							ebCur.LabelOffset = strSeparator.Length * 10;				
+							intBufLen += strSeparator.Length;
 							ebCur.MaxLength = oSegment.Length;
-							ebCur.Width=oSegment.Length * 15 + strSeperator.Length * 10 + 5;
+							ebCur.Width=oSegment.Length * 15 + strSeparator.Length * 10 + 5;
 							intBufLen += oSegment.Length;
 							ebCur.Left = intX.ToString();
 							ebCur.Top = intY.ToString();
 							intX = intX + (int)ebCur.Width.Value + 10;
 
-							strSeperator = oSegment.Separator;					
+							strSeparator = oSegment.Separator;					
 							ebCur.Moniker = m_strMoniker;
 							ebCur.Bind=m_strQualNamePrefix + "." + ebCur.Bind;
 							

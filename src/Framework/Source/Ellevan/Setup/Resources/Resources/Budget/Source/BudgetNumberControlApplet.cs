@@ -295,17 +295,17 @@ namespace Welririx.Resources
             // perform the queries to ensure this is a valid budget number
             if (ValidatePageControls())
             {
-                IBudgetNumber dn = (IBudgetNumber)this.CompList.GetByID("Budget");
+                IBudgetNumber bn = (IBudgetNumber)this.CompList.GetByID("Budget");
 
-                if (dn.IsLoaded == false || dn.IsDirty())
+                if (bn.IsLoaded == false || bn.IsDirty())
                 {
-                    if (dn.Code.Trim().Length != 0)
+                    if (bn.Code.Trim().Length != 0)
                     {
 
-                        retVal = dn.LoadByID();
+                        retVal = bn.LoadByID();
                         if (retVal.IsSuccess && !retVal.IsNoDataFound)
                         {
-                            PrimaryKey = dn.BudgetNumberKey;
+                            PrimaryKey = bn.BudgetNumberKey;
                         }
                         else
                         {

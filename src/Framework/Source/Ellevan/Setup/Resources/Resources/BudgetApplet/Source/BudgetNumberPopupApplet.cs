@@ -82,17 +82,17 @@ namespace Welririx.Resources
         }
         #endregion
 
-        public Result InitView(string strTemp, bool returnBudgetCode)
+        public Result InitView(string strBudgetNumber, bool returnBudgetCode)
         {
             m_returnBudgetCode = returnBudgetCode;
-            return InitView(strTemp);
+            return InitView(strBudgetNumber);
         }
 
         public override Result InitView()
         {
             Result rslt = Result.Success;
-            string strWorkFlowTransKey = (string)GetControlValue(VContext.SourceID);
-            return InitView(strWorkFlowTransKey);
+            string strBudgetNumber = (string)GetControlValue(VContext.SourceID);
+            return InitView(strBudgetNumber);
         }
         #endregion
 
@@ -100,7 +100,7 @@ namespace Welririx.Resources
         {
             // define variables
             Result rslt = Result.Success;
-            int panelBottom = 0;
+            int codeLength = 0;
 
             // first call the base load
             rslt = base.InitialLoad();
@@ -132,10 +132,10 @@ namespace Welririx.Resources
                             editBox.Visible = true;
                             editBox.LabelText = sep;
                             editBox.LabelOffset = (sep.Length) * 10;
-                            panelBottom += sep.Length;
+                            codeLength += sep.Length;
                             editBox.MaxLength = def.Length;
                             editBox.Width = (def.Length) * 15 + (sep.Length) * 10 + 5;
-                            panelBottom += def.Length;
+                            codeLength += def.Length;
                             if (def.Length == 1)
                             {
                                 editBox.Width = Convert.ToInt16(editBox.Width.Value) + 10;
@@ -168,7 +168,7 @@ namespace Welririx.Resources
             if (g != null)
             {
                 int padding = 9;
-                int gridWidth = panelBottom * padding;
+                int gridWidth = codeLength * padding;
                 g.Columns[1].Width = new Unit(gridWidth.ToString());
             }
 
