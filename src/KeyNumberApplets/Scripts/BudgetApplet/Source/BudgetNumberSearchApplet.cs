@@ -29,9 +29,7 @@ namespace Welririx.Resources
 		#region Initialize
 		protected override Result SetDefaultValues()
 		{
-			Result oResult = base.SetDefaultValues();
-
-			return oResult;
+			return base.SetDefaultValues();
 		}
 
 		public override Result InitViewEx(object key, UserControlContainer ucc) 
@@ -69,7 +67,6 @@ namespace Welririx.Resources
 		protected override Result InitialLoad()
 		{
 			Result oResult = Result.Success;
-			int intBufLen = 0;
 
 			IBudgetSegmentDefCollection segments = (IBudgetSegmentDefCollection)NewComponent("Welririx.Resources.BudgetSegmentDefCollection");
 				oResult = segments.LoadCollectionInPositionOrder();
@@ -92,10 +89,8 @@ namespace Welririx.Resources
 							ebCur.Visible = true;
 							ebCur.LabelText = strSeparator;
 							ebCur.LabelOffset = strSeparator.Length * 10;				
-							intBufLen += strSeparator.Length;
 							ebCur.MaxLength = oSegment.Length;
 							ebCur.Width=oSegment.Length * 15 + strSeparator.Length * 10 + 5;
-							intBufLen += oSegment.Length;
 							ebCur.Left = intX.ToString();
 							ebCur.Top = intY.ToString();
 							intX = intX + (int)ebCur.Width.Value + 10;

@@ -90,7 +90,6 @@ namespace Welririx.Resources
 
         public override Result InitView()
         {
-            Result rslt = Result.Success;
             string strBudgetNumber = (string)GetControlValue(VContext.SourceID);
             return InitView(strBudgetNumber);
         }
